@@ -1,0 +1,9 @@
+public enum WealthType
+{
+	RUBIES, LIVES, UNLIMITED_LIVES
+}
+
+public enum TransactionType
+{
+	BonusIncome, SpendLife, Cheats
+}
