@@ -78,7 +78,7 @@ public abstract class CandyObject : MonoBehaviour {
     /// the check is queued, and Update runs it when gameLogic is ready and this piece is not
     /// hard-locked.
     /// </summary>
-    public void CheckBurn(bool forced) {
+    public void CheckBurn(bool forced = false) {
         if (killed) return;
         if (The.gameLogic.IsUnlocked() || forced) {
             CheckHarvest();
@@ -103,7 +103,7 @@ public abstract class CandyObject : MonoBehaviour {
     /// The coroutine runs on gameLogic, not on this piece, so StopAllCoroutines or destroying this
     /// object does not stop it. activatedThis allows one activation per piece.
     /// </summary>
-    public void BurnCoroutine(bool scores, BurnKind burnKind, int pathLength, int index) {
+    public void BurnCoroutine(bool scores = true, BurnKind burnKind = BurnKind.Splash, int pathLength = 1, int index = 0) {
         if (activatedThis || activationDisabled) return;
         activatedThis = true;
         The.gameLogic.StartCoroutine(ActivateCoroutine(scores, burnKind, pathLength, index, 0));
@@ -701,7 +701,7 @@ public abstract class CandyObject : MonoBehaviour {
     /// A caged piece loses its cage instead of activating. The coroutine here runs on this piece,
     /// unlike BurnCoroutine.
     /// </summary>
-    internal void Activate(int pathLength, BurnKind burnKind, int index, int x2count) {
+    internal void Activate(int pathLength = 1, BurnKind burnKind = BurnKind.Splash, int index = 0, int x2count = 0) {
         if (cage) {
             RemoveCage();
             return;

@@ -5,5 +5,5 @@ public enum WealthType
 
 public enum TransactionType
 {
-	BonusIncome, SpendLife, Cheats
+	BonusIncome, SpendLife, BuyBooster, Cheats
 }

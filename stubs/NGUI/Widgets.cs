@@ -11,6 +11,11 @@ public class UIWidget : MonoBehaviour
     public int height = 100;
 }
 
+public class UILabel : UIWidget
+{
+    public string text = string.Empty;
+}
+
 public class UISprite : UIWidget
 {
     public UIAtlas atlas;
@@ -159,8 +164,56 @@ public static class NGUITools
         return sprite;
     }
 
+    /// <summary>
+    /// A copy of the prefab as a child of the parent, at the parent's origin.
+    /// </summary>
+    public static GameObject AddChild(GameObject parent, GameObject prefab)
+    {
+        GameObject child = UnityEngine.Object.Instantiate(prefab);
+        child.transform.parent = parent.transform;
+        child.transform.localPosition = Vector3.zero;
+        child.transform.localRotation = Quaternion.identity;
+        child.transform.localScale = Vector3.one;
+        child.layer = parent.layer;
+        return child;
+    }
+
     public static void DestroyImmediate(UnityEngine.Object obj)
     {
         UnityEngine.Object.DestroyImmediate(obj);
+    }
+}
+
+/// <summary>
+/// A bar or slider from 0 to 1; with numberOfSteps above 1 it snaps to that many even steps. A new
+/// value fires onChange, with current set to the bar while it runs.
+/// </summary>
+public class UIProgressBar : UIWidget
+{
+    public static UIProgressBar current;
+    public int numberOfSteps;
+    public List<EventDelegate> onChange = new List<EventDelegate>();
+    private float currentValue;
+
+    public float value
+    {
+        get { return currentValue; }
+        set
+        {
+            float v = Mathf.Clamp01(value);
+            if (numberOfSteps > 1)
+            {
+                v = Mathf.RoundToInt(v * (numberOfSteps - 1)) / (float)(numberOfSteps - 1);
+            }
+            if (v == currentValue)
+            {
+                return;
+            }
+            currentValue = v;
+            UIProgressBar previous = current;
+            current = this;
+            EventDelegate.Execute(onChange);
+            current = previous;
+        }
     }
 }

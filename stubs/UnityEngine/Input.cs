@@ -9,7 +9,7 @@ namespace UnityEngine
     public enum KeyCode
     {
         None, LeftShift, RightShift, LeftControl, RightControl, LeftAlt, RightAlt,
-        KeypadPlus, KeypadMinus, F2, F8, F11, F12, Mouse0
+        KeypadPlus, KeypadMinus, F2, F8, F10, F11, F12, Mouse0
     }
 
     public static class Input

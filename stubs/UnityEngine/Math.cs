@@ -429,6 +429,11 @@ namespace UnityEngine
             return (int)Math.Round(f, MidpointRounding.ToEven);
         }
 
+        public static int CeilToInt(float f)
+        {
+            return (int)Math.Ceiling(f);
+        }
+
         public static int FloorToInt(float f)
         {
             return (int)Math.Floor(f);

@@ -59,6 +59,11 @@ namespace UnityEngine
             Engine.StopCoroutines(this, methodName);
         }
 
+        public void StopCoroutine(Coroutine routine)
+        {
+            routine.finished = true;
+        }
+
         public void StopAllCoroutines()
         {
             Engine.StopCoroutines(this, null);

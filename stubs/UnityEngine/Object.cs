@@ -190,7 +190,7 @@ namespace UnityEngine
 
         private static readonly object Skip = new object();
 
-        private static bool IsSerialized(FieldInfo field)
+        internal static bool IsSerialized(FieldInfo field)
         {
             if (field.IsInitOnly || field.IsLiteral || field.IsDefined(typeof(NonSerializedAttribute)))
             {

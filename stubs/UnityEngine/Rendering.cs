@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine's rendering and physics components. They hold their values and
-// draw or simulate nothing: the stand-in has no renderer and no physics.
+// Stand-in for the Unity engine's rendering, sound and physics components. They hold their values
+// and draw, play or simulate nothing: the stand-in has no renderer, no sound and no physics; an
+// AudioSource keeps what it was asked to play.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -211,5 +212,29 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         public bool enableEmission = true;
+    }
+
+    public class AudioClip : Object
+    {
+    }
+
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public float volume = 1f;
+        public bool mute;
+        public bool loop;
+        public bool isPlaying;
+        public readonly List<AudioClip> played = new List<AudioClip>();
+
+        public void Play()
+        {
+            isPlaying = clip != null;
+        }
+
+        public void PlayOneShot(AudioClip clip, float volumeScale)
+        {
+            played.Add(clip);
+        }
     }
 }

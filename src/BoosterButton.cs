@@ -1,0 +1,92 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// A booster's button in play: it shows how many the player has, whether it is armed, and its
+/// progress.
+/// </summary>
+public class BoosterButton : MonoBehaviour
+{
+    private static readonly List<BoosterButton> buttons = new List<BoosterButton>();
+
+    public SpellKind spellKind;
+    public UILabel countLabel;
+    public UIProgressBar progress;
+    public GameObject armedMarker;
+    internal bool animated;
+
+    void Awake()
+    {
+        buttons.Add(this);
+    }
+
+    void Start()
+    {
+        Sync();
+    }
+
+    void OnDestroy()
+    {
+        buttons.Remove(this);
+    }
+
+    private void Sync()
+    {
+        countLabel.text = GlobalLogic.GetBoosterCount(spellKind).ToString();
+    }
+
+    public static void UpdateBoosterButton(SpellKind spellKind)
+    {
+        foreach (BoosterButton button in buttons)
+        {
+            if (button.spellKind == spellKind)
+            {
+                button.Sync();
+            }
+        }
+    }
+
+    public static void UpdateAllButtons()
+    {
+        foreach (BoosterButton button in buttons)
+        {
+            button.Sync();
+        }
+    }
+
+    public static void SetBoosterState(SpellKind spellKind, bool armed)
+    {
+        foreach (BoosterButton button in buttons)
+        {
+            if (button.spellKind == spellKind && button.armedMarker != null)
+            {
+                button.armedMarker.SetActive(armed);
+            }
+        }
+    }
+
+    public static void SetBoosterProgress(SpellKind spellKind, float value)
+    {
+        foreach (BoosterButton button in buttons)
+        {
+            if (button.spellKind == spellKind && button.progress != null)
+            {
+                button.progress.value = value;
+            }
+        }
+    }
+
+    /// <summary>
+    /// Draws the player's eye to the button until it is pressed.
+    /// </summary>
+    public static void AnimateBoosterButton(SpellKind spellKind)
+    {
+        foreach (BoosterButton button in buttons)
+        {
+            if (button.spellKind == spellKind)
+            {
+                button.animated = true;
+            }
+        }
+    }
+}

@@ -1,0 +1,55 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Base of the popups: each is made from its prefab in the prefab library (or bare when there is
+/// none), is known as open until it closes, and runs its opener's onClose when it closes.
+/// </summary>
+public class IngamePopup : MonoBehaviour
+{
+    private static readonly List<IngamePopup> shown = new List<IngamePopup>();
+
+    public UIButton closeButton;
+    private Action onClose;
+
+    /// <summary>
+    /// Whether a popup is open that pauses the game; once a game is over none does.
+    /// </summary>
+    public static bool PopupsShown()
+    {
+        shown.RemoveAll(p => p == null);
+        return shown.Count > 0 && (The.gameLogicAbstract == null || The.gameLogicAbstract.CanPopupsPauseGame());
+    }
+
+    protected static T Open<T>(Action onClose) where T : IngamePopup
+    {
+        T prefab = PrefabLibrary.GetPopup<T>();
+        T popup = prefab != null ? Instantiate(prefab) : new GameObject(typeof(T).Name).AddComponent<T>();
+        popup.onClose = onClose;
+        if (popup.closeButton != null)
+        {
+            EventDelegate.Set(popup.closeButton.onClick, popup.Close);
+        }
+        shown.Add(popup);
+        return popup;
+    }
+
+    public void Close()
+    {
+        shown.Remove(this);
+        Destroy(gameObject);
+        if (onClose != null)
+        {
+            onClose();
+        }
+    }
+
+    protected static void SetText(UILabel label, string text)
+    {
+        if (label != null)
+        {
+            label.text = text;
+        }
+    }
+}

@@ -1,0 +1,27 @@
+/// <summary>
+/// The integration with the outside services, started by each game scene.
+/// </summary>
+public static class Integration
+{
+    /// <summary>
+    /// Loads the player's progress from its local backup the first time, and signs in to the
+    /// leaderboards.
+    /// </summary>
+    public static void Init()
+    {
+        if (The.progress != null)
+        {
+            return;
+        }
+        The.progress = Progress.Load();
+        if (IntegrationCallbacks.OnLoadFromBackup != null)
+        {
+            IntegrationCallbacks.OnLoadFromBackup();
+        }
+        if (IntegrationCallbacks.OnProgressReady != null)
+        {
+            IntegrationCallbacks.OnProgressReady();
+        }
+        LeaderboardAchievementService.Authenticate();
+    }
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+
+/// <summary>
+/// Plays the scenes' music tracks, found in the prefab library.
+/// </summary>
+public static class Music
+{
+    private static AudioSource source;
+
+    public static void Play(MusicTrackKind kind)
+    {
+        if (source == null)
+        {
+            source = new GameObject("Music").AddComponent<AudioSource>();
+            source.loop = true;
+        }
+        source.clip = PrefabLibrary.GetMusic(kind);
+        source.Play();
+    }
+}
