@@ -32,11 +32,11 @@ public static class GameScene
     }
 
     /// <summary>
-    /// Loads the game scene for the level, as the next level of the campaign.
+    /// Loads the game scene for the level, as the next level of the given kind of game.
     /// </summary>
-    public static GameLogic Load(LevelConfig level)
+    public static GameLogic Load(LevelConfig level, GameKind gameKind = GameKind.Campaign)
     {
-        The.gameKind = GameKind.Campaign;
+        The.gameKind = gameKind;
         The.nextLevel = level;
         new GameObject("Camera").AddComponent<Camera>();
         new GameObject("Sound").AddComponent<SoundFxManager>();
