@@ -24,7 +24,7 @@ public abstract class CandyObject : MonoBehaviour {
     Vector3 initialScale;
     internal bool Ready;
     bool activated;
-    bool activatedThis;
+    protected bool activatedThis;
     int locked;
     int softLocked;
     internal bool needToKill = false;

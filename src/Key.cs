@@ -20,6 +20,8 @@ public class Key : CandyObject {
     protected override IEnumerator ActivateCoroutine(bool scores, BurnKind burnKind, int pathLength, int index, int x2count) {
         SoundUtils.PlaySound(SoundFxManager.instance.FreeKey, 1f);
         Destroy(box);
+        // Freeing the key is not its one activation: the next one opens the locks.
+        activatedThis = false;
         yield break;
     }
 

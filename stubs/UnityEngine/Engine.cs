@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine's player loop, which the real engine runs by itself: the host's
 // part calls Engine.Frame once a frame. A frame runs Start (once, before a script's first Update),
 // Update, the due Invoke calls, the coroutines, LateUpdate and OnGUI, then destroys what Destroy
-// asked for. Also Time and Debug, which the loop keeps.
+// asked for. A press of the pointer's button sends OnMouseDown to the object whose collider is under
+// the pointer, as the engine's physics would. Also Time and Debug, which the loop keeps.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -28,6 +29,15 @@ namespace UnityEngine
             Time.deltaTime = seconds * Time.timeScale;
             Time.time += Time.deltaTime;
             Input.BeginFrame();
+            if (Input.GetMouseButtonDown(0) && Camera.main != null)
+            {
+                Vector3 pointer = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+                GameObject hit = objects.Find(go => go.activeInHierarchy && go.GetComponent<BoxCollider>() != null && go.GetComponent<BoxCollider>().Contains(pointer));
+                if (hit != null)
+                {
+                    hit.SendMessage("OnMouseDown", null, SendMessageOptions.DontRequireReceiver);
+                }
+            }
             foreach (MonoBehaviour b in behaviours.ToArray())
             {
                 if (!b.destroyed && !b.started && b.isActiveAndEnabled)

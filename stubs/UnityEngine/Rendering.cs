@@ -173,6 +173,15 @@ namespace UnityEngine
     {
         public Vector3 center = Vector3.zero;
         public Vector3 size = Vector3.one;
+
+        /// <summary>
+        /// Whether the point lies in the box, seen along the camera's view (z is left out).
+        /// </summary>
+        internal bool Contains(Vector3 worldPoint)
+        {
+            Vector3 local = transform.InverseTransformPoint(worldPoint) - center;
+            return Mathf.Abs(local.x) <= size.x / 2 && Mathf.Abs(local.y) <= size.y / 2;
+        }
     }
 
     public class Collider2D : Component
