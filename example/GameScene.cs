@@ -12,6 +12,11 @@ public static class GameScene
     private static GameObject prefabs;
 
     /// <summary>
+    /// The booster buttons of the game scene's GUI.
+    /// </summary>
+    public static readonly Dictionary<SpellKind, BoosterButton> Boosters = new Dictionary<SpellKind, BoosterButton>();
+
+    /// <summary>
     /// A campaign level of normal pieces in random colours, won on reaching the target score.
     /// </summary>
     public static LevelConfig Level(int rows, int columns, int colours, int moveLimit, int targetScore)
@@ -91,6 +96,17 @@ public static class GameScene
         gui.movesPanel.label = gui.movesPanel.gameObject.AddComponent<UILabel>();
         gui.timePanel = Child(gui.gameObject, "Time").AddComponent<LimitPanel>();
         gui.timePanel.label = gui.timePanel.gameObject.AddComponent<UILabel>();
+
+        foreach (SpellKind kind in new[] { SpellKind.TimeFreeze, SpellKind.AddMoves, SpellKind.AddTime, SpellKind.Killer, SpellKind.MeshMaster, SpellKind.Key, SpellKind.AirBalloon, SpellKind.Rocket, SpellKind.CrossRocket })
+        {
+            BoosterButton booster = Button(gui.gameObject, "Booster" + kind).gameObject.AddComponent<BoosterButton>();
+            booster.spellKind = kind;
+            booster.countLabel = booster.gameObject.AddComponent<UILabel>();
+            booster.progress = booster.gameObject.AddComponent<UIProgressBar>();
+            booster.armedMarker = Child(booster.gameObject, "Armed");
+            booster.armedMarker.SetActive(false);
+            Boosters[kind] = booster;
+        }
 
         PrefabConfig popups = Prefab("Popups").AddComponent<PrefabConfig>();
         popups.Popups = new List<IngamePopup>();

@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// A booster's button in play: it shows how many the player has, whether it is armed, and its
-/// progress.
+/// A booster's button in play: a press casts the booster, or takes back the one it armed; it shows
+/// how many the player has, whether it is armed, and its progress.
 /// </summary>
 public class BoosterButton : MonoBehaviour
 {
@@ -14,6 +14,7 @@ public class BoosterButton : MonoBehaviour
     public UIProgressBar progress;
     public GameObject armedMarker;
     internal bool animated;
+    internal bool armed;
 
     void Awake()
     {
@@ -28,6 +29,19 @@ public class BoosterButton : MonoBehaviour
     void OnDestroy()
     {
         buttons.Remove(this);
+    }
+
+    void OnClick()
+    {
+        animated = false;
+        if (armed)
+        {
+            The.gameLogic.UnCastBooster();
+        }
+        else
+        {
+            The.gameLogicAbstract.CastBooster(spellKind);
+        }
     }
 
     private void Sync()
@@ -58,8 +72,9 @@ public class BoosterButton : MonoBehaviour
     {
         foreach (BoosterButton button in buttons)
         {
-            if (button.spellKind == spellKind && button.armedMarker != null)
+            if (button.spellKind == spellKind)
             {
+                button.armed = armed;
                 button.armedMarker.SetActive(armed);
             }
         }
@@ -69,7 +84,7 @@ public class BoosterButton : MonoBehaviour
     {
         foreach (BoosterButton button in buttons)
         {
-            if (button.spellKind == spellKind && button.progress != null)
+            if (button.spellKind == spellKind)
             {
                 button.progress.value = value;
             }

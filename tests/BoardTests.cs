@@ -1,67 +1,9 @@
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-public class BoardTests : EngineTest
+public class BoardTests : GameTest
 {
-    private static readonly Dictionary<char, (ItemKind kind, ColorKind color)> legend = new Dictionary<char, (ItemKind, ColorKind)>
-    {
-        { 'r', (ItemKind.Normal, ColorKind.Red) }, { 'g', (ItemKind.Normal, ColorKind.Green) }, { 'b', (ItemKind.Normal, ColorKind.Blue) },
-        { 'c', (ItemKind.Normal, ColorKind.Green) }, { 'R', (ItemKind.Bomb, ColorKind.Red) }, { 'X', (ItemKind.PetBox, ColorKind.Red) },
-        { 'P', (ItemKind.Harvest, ColorKind.Red) }, { 'K', (ItemKind.Key, ColorKind.Random) }, { 'L', (ItemKind.Lock, ColorKind.Random) },
-        { 'O', (ItemKind.Obstacle, ColorKind.Red) }, { 'S', (ItemKind.StaticObstacle, ColorKind.Red) },
-    };
-
-    private GameLogic logic;
-
-    /// <summary>
-    /// A level drawn as rows of pieces: r g b blocks, c a caged green block, R a red bomb, X a red
-    /// pet box, P a red pet, K a key, L a lock, O an obstacle, S a static obstacle.
-    /// </summary>
-    internal static LevelConfig Level(WinCondition win, int moves, int target, params string[] map)
-    {
-        Random.InitState(7);
-        LevelConfig level = GameScene.Level(map.Length, map[0].Length, 3, moves, target);
-        level.WinCondition = win;
-        for (int y = 0; y < map.Length; y++)
-        {
-            for (int x = 0; x < map[y].Length; x++)
-            {
-                CellConfig cell = level.GetCell(x, y);
-                (cell.startItem, cell.startColor) = legend[map[y][x]];
-                cell.cage = map[y][x] == 'c';
-            }
-        }
-        return level;
-    }
-
-    private void Play(LevelConfig level, GameKind kind = GameKind.Editor)
-    {
-        logic = GameScene.Load(level, kind);
-        for (int i = 0; i < 600 && !logic.gameStarted; i++)
-        {
-            Engine.Frame();
-            MissionPopup mission = Object.FindObjectOfType<MissionPopup>();
-            if (mission != null)
-            {
-                GameScene.Press(mission.playButton);
-            }
-        }
-        Frames(90);
-    }
-
-    private CandyObject Piece(int x, int y)
-    {
-        return logic.GetCell(x, y).candy;
-    }
-
-    private void Tap(int x, int y)
-    {
-        GameScene.Tap(Piece(x, y));
-        Frames(90);
-    }
-
     [Fact]
     public void SpecialPiecesDoWhatTheirKindSays()
     {
