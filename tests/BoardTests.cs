@@ -29,6 +29,32 @@ public class BoardTests : GameTest
     }
 
     [Fact]
+    public void ABurnBreaksAnEmptyCageAndReleasesASpringWhichBreaksTheDiamondAbove()
+    {
+        Play(Level(WinCondition.Scores, 20, 100000, "gDg", "Err", "bJb"));
+        CandyObject[] broken = { Piece(0, 1), Piece(1, 2), Piece(1, 0) };
+        Tap(1, 1);
+        Assert.All(broken, piece => Assert.True(piece == null));
+    }
+
+    [Fact]
+    public void ARocketSwaysWithinItsOffsets()
+    {
+        var rocket = new GameObject("Rocket").AddComponent<Rocket>();
+        rocket.body = new GameObject("Body");
+        var angles = new System.Collections.Generic.HashSet<float>();
+        for (int i = 0; i < 30; i++)
+        {
+            Engine.Frame();
+            Assert.InRange(rocket.body.transform.localPosition.x, -0.2f, 0.2f);
+            float tilt = rocket.body.transform.localEulerAngles.z;
+            Assert.True(tilt <= 10.01f || tilt >= 349.99f);
+            angles.Add(tilt);
+        }
+        Assert.True(angles.Count > 20);
+    }
+
+    [Fact]
     public void ATapBurnsAGroupOfTwoOrMoreAsOneMoveAndTheBoardRefills()
     {
         Play(Level(WinCondition.Scores, 20, 100000,

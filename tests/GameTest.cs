@@ -14,6 +14,7 @@ public abstract class GameTest : EngineTest
         { 'P', (ItemKind.Harvest, ColorKind.Red) }, { 'K', (ItemKind.Key, ColorKind.Random) }, { 'L', (ItemKind.Lock, ColorKind.Random) },
         { 'O', (ItemKind.Obstacle, ColorKind.Red) }, { 'S', (ItemKind.StaticObstacle, ColorKind.Red) },
         { 'A', (ItemKind.Balloon, ColorKind.Red) }, { 'a', (ItemKind.Balloon, ColorKind.Blue) },
+        { 'E', (ItemKind.EmptyCage, ColorKind.Random) }, { 'J', (ItemKind.Spring, ColorKind.Random) }, { 'D', (ItemKind.Diamond, ColorKind.Red) },
     };
 
     protected GameLogic logic;
@@ -21,7 +22,7 @@ public abstract class GameTest : EngineTest
     /// <summary>
     /// A level drawn as rows of pieces: r g b blocks, c a caged green block, R a red bomb, X a red
     /// pet box, P a red pet, K a key, L a lock, O an obstacle, S a static obstacle, A and a red and
-    /// blue balloons.
+    /// blue balloons, E an empty cage, J a spring, D a red diamond.
     /// </summary>
     internal static LevelConfig Level(WinCondition win, int moves, int target, params string[] map)
     {
