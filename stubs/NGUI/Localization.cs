@@ -1,26 +1,30 @@
 // Stand-in for the NGUI toolkit's Localization: reads the game's Localization.csv (a header row
 // "KEY,<language>,<language>..." and then one row a key, values in quotes where they hold commas)
 // from the program's folder, and gives a key's text in the current language, or the key itself
-// when the file has no such key.
+// when the file has no such key. The current language is kept in the engine's PlayerPrefs.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
+using UnityEngine;
 
 public static class Localization
 {
     private static string[] languages;
     private static Dictionary<string, string[]> rows;
-    private static string current;
 
     public static string language
     {
         get
         {
             Load();
-            return current ?? languages[0];
+            return PlayerPrefs.GetString("Language", languages[0]);
         }
-        set { current = value; }
+        set
+        {
+            PlayerPrefs.SetString("Language", value);
+            PlayerPrefs.Save();
+        }
     }
 
     public static string Get(string key)

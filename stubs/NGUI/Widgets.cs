@@ -182,6 +182,11 @@ public static class NGUITools
     {
         UnityEngine.Object.DestroyImmediate(obj);
     }
+
+    public static void SetActiveSelf(GameObject go, bool state)
+    {
+        go.SetActive(state);
+    }
 }
 
 /// <summary>
