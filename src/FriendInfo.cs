@@ -6,6 +6,34 @@ using System.Collections.Generic;
 public class FriendInfo
 {
     public FriendInfoResponse friendInfoResponse;
+    public string name;
+
+    public string GetFullName()
+    {
+        return name;
+    }
+}
+
+/// <summary>
+/// The player's own info, known once the player has a name.
+/// </summary>
+public static class Friends
+{
+    private static FriendInfo myInfo;
+
+    public static FriendInfo GetMyInfo()
+    {
+        return myInfo;
+    }
+
+    public static void SetPlayerInfo(string name)
+    {
+        if (myInfo == null)
+        {
+            myInfo = new FriendInfo();
+        }
+        myInfo.name = name;
+    }
 }
 
 public class FriendInfoResponse

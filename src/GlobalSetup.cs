@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -9,6 +10,11 @@ public class GlobalSetup
     public static bool bot;
     public static bool cheats;
     public static bool developer;
+
+    /// <summary>
+    /// The races a player may pick, in the order of the Race enum.
+    /// </summary>
+    public List<Race> AllowedRaces = new List<Race> { Race.Cats, Race.Dogs, Race.Birds };
 
     public static void CheckProjectSettings()
     {

@@ -24,4 +24,12 @@ public static class Integration
         }
         LeaderboardAchievementService.Authenticate();
     }
+
+    /// <summary>
+    /// The leaderboards work once the player is signed in to them.
+    /// </summary>
+    public static bool EnabledLeaderboards()
+    {
+        return LeaderboardAchievementService.Authenticated;
+    }
 }

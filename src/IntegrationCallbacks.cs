@@ -12,4 +12,12 @@ public static class IntegrationCallbacks
     public static Action OnFriendsReceived;
     public static Action OnPaymentSystemInit;
     public static Action<SpellKind> UpdateBoosterButton;
+
+    public static void ShowPopup(PopupKind kind)
+    {
+        if (kind == PopupKind.NoAdsPopup)
+        {
+            NoAdsPopup.ShowPopup(null);
+        }
+    }
 }

@@ -20,6 +20,7 @@ public static class LeaderboardAchievementService
 	public static void ProcessAuthentication(bool success)
 	{
 		Authenticated = success;
+		LeaderboardsButton.SyncInstance();
 		if (success)
 		{
 			platform.Init();

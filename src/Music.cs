@@ -15,6 +15,19 @@ public static class Music
             source.loop = true;
         }
         source.clip = PrefabLibrary.GetMusic(kind);
+        SyncVolume();
         source.Play();
+    }
+
+    /// <summary>
+    /// Gives the music the volume and mute kept in SoundUtils.
+    /// </summary>
+    public static void SyncVolume()
+    {
+        if (source != null)
+        {
+            source.volume = SoundUtils.GetMusicVolume();
+            source.mute = SoundUtils.IsMusicMuted();
+        }
     }
 }

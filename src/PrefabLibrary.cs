@@ -56,4 +56,21 @@ public static class PrefabLibrary
         }
         return null;
     }
+
+    /// <summary>
+    /// The pet's versus image of that kind; null when no config holds one.
+    /// </summary>
+    public static Sprite GetVersusImage(MonsterKind monster, VersusImageKind kind)
+    {
+        foreach (PrefabConfig config in configs)
+        {
+            List<MonsterTextureAlternative> images = config == null ? null : kind == VersusImageKind.Small ? config.SmallVersusImages : config.VersusImages;
+            MonsterTextureAlternative image = images == null ? null : images.Find(i => i.monster == monster);
+            if (image != null)
+            {
+                return image.texture;
+            }
+        }
+        return null;
+    }
 }

@@ -29,4 +29,48 @@ public static class SoundUtils
         }
         source.PlayOneShot(clip, volume * GetSoundsVolume());
     }
+
+    public static void SetSoundsVolume(float volume)
+    {
+        SetVolume("sound_volume", volume);
+    }
+
+    public static void ToggleSound()
+    {
+        Toggle("sound_muted");
+    }
+
+    public static float GetMusicVolume()
+    {
+        return PlayerPrefs.GetFloat("music_volume", 1f);
+    }
+
+    public static bool IsMusicMuted()
+    {
+        return PlayerPrefs.GetInt("music_muted", 0) == 1;
+    }
+
+    public static void SetMusicVolume(float volume)
+    {
+        SetVolume("music_volume", volume);
+    }
+
+    public static void ToggleMusic()
+    {
+        Toggle("music_muted");
+    }
+
+    private static void SetVolume(string key, float volume)
+    {
+        PlayerPrefs.SetFloat(key, volume);
+        PlayerPrefs.Save();
+        Music.SyncVolume();
+    }
+
+    private static void Toggle(string key)
+    {
+        PlayerPrefs.SetInt(key, PlayerPrefs.GetInt(key, 0) == 1 ? 0 : 1);
+        PlayerPrefs.Save();
+        Music.SyncVolume();
+    }
 }

@@ -33,4 +33,8 @@ public static class The
 	{
 		get { return levelAbstract as LevelConfig; }
 	}
+
+	public static LanguageSetup languageSetup = new LanguageSetup();
+	public static GlobalSetup setup = new GlobalSetup();
+	public static ScenesLogic scenesLogic = new ScenesLogic();
 }

@@ -46,4 +46,9 @@ public static class Utils
 	{
 		Time.timeScale = scale;
 	}
+
+	public static void OpenURL(string url)
+	{
+		Application.OpenURL(url);
+	}
 }
