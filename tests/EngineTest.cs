@@ -27,6 +27,19 @@ public abstract class EngineTest : IDisposable
         }
     }
 
+    /// <summary>
+    /// A component whose fields are set before its Awake, as a scene sets them.
+    /// </summary>
+    protected static T Made<T>(Action<T> fill) where T : MonoBehaviour
+    {
+        var go = new GameObject(typeof(T).Name);
+        go.SetActive(false);
+        T component = go.AddComponent<T>();
+        fill(component);
+        go.SetActive(true);
+        return component;
+    }
+
     protected static void Frames(int count)
     {
         for (int i = 0; i < count; i++)
