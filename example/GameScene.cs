@@ -40,6 +40,15 @@ public static class GameScene
         The.nextLevel = level;
         new GameObject("Camera").AddComponent<Camera>();
         new GameObject("Sound").AddComponent<SoundFxManager>();
+        Art();
+        return Play();
+    }
+
+    /// <summary>
+    /// The game's prefabs (and the editor's), with blank placeholder art.
+    /// </summary>
+    public static GamePrefabs Art()
+    {
         GamePrefabs art = new GameObject("GamePrefabs").AddComponent<GamePrefabs>();
         art.ObjectsShader = new Shader();
         art.cage = Prefab("Cage");
@@ -83,7 +92,19 @@ public static class GameScene
         {
             art.corners.corners[open] = new CornerVariants { variants = new List<GameObject> { Prefab("Corner" + open) } };
         }
+        art.available = Prefab("Available");
+        art.passable = Prefab("Passable");
+        art.notPassable = Prefab("NotPassable");
+        // The editor's pictures of the pets, one for each colour its palette offers.
+        foreach (ColorKind color in Enum.GetValues(typeof(ColorKind)))
+        {
+            art.items.Add(new ItemPrefab { kind = ItemKind.Harvest, color = color, editorTexture = new Texture2D(1, 1) });
+        }
+        return art;
+    }
 
+    private static GameLogic Play()
+    {
         GameGuiJelly gui = new GameObject("GUI").AddComponent<GameGuiJelly>();
         gui.scoreLabel = gui.gameObject.AddComponent<UILabel>();
         gui.targetLabel = Child(gui.gameObject, "Target").AddComponent<UILabel>();

@@ -33,4 +33,9 @@ public static class The
 	{
 		get { return levelAbstract as LevelConfig; }
 	}
+
+	/// <summary>
+	/// The level editor, once it is awake.
+	/// </summary>
+	public static EditorGui editorGui;
 }

@@ -74,6 +74,7 @@ namespace UnityEngine
             Time.time = 0;
             Time.frameCount = 0;
             Time.timeScale = 1;
+            GUI.Reset();
         }
 
         private static void Send(string message)
