@@ -52,7 +52,9 @@ public class LevelEditorTests : EngineTest
     {
         Press(brush);
         PressCell(0, 0);
-        Assert.Equal(JsonUtility.ToJson(expected), JsonUtility.ToJson(Level.GetCell(0, 0)));
+        string cell = JsonUtility.ToJson(expected);
+        Assert.Equal(cell, JsonUtility.ToJson(Level.GetCell(0, 0)));
+        Assert.Contains(cell, Saved);
     }
 
     [Fact]
@@ -88,7 +90,6 @@ public class LevelEditorTests : EngineTest
         Paint("Normal Red", new CellConfig { isAvalable = true, startItem = ItemKind.Normal, startColor = ColorKind.Red, cellKind = CellKind.Jelly });
         Paint("Empty", new CellConfig { isAvalable = true, startColor = ColorKind.Red, cellKind = CellKind.Jelly });
         Paint("Default", new CellConfig { isAvalable = true, startItem = ItemKind.Normal, startColor = ColorKind.Random });
-        Assert.Contains("\"startColor\":" + (int)ColorKind.Random, Saved);
     }
 
     [Fact]
@@ -146,13 +147,12 @@ public class LevelEditorTests : EngineTest
         Assert.True(Level.tutorial[1].rows[0].cells[0].isVisible);
         Assert.Contains("\"isVisible\":true", Saved);
         Press("-");
+        // The selected step is gone: no toggles until one is selected.
+        Press(35, 65);
         Assert.Single(Level.tutorial);
         Assert.Equal(8, Level.tutorial[0].rows.Count);
         Assert.All(Level.tutorial[0].rows, r => Assert.Equal(9, r.cells.Count));
         Assert.DoesNotContain("\"isVisible\":true", JsonUtility.ToJson(Level));
-
-        // The selected step is gone: no toggles until one is selected.
-        Press(35, 65);
         Press("1");
         Press(35, 60 + 70 + 25);
         TutorialCell cell = Level.tutorial[0].rows[1].cells[0];
