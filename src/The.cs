@@ -37,4 +37,9 @@ public static class The
 	public static LanguageSetup languageSetup = new LanguageSetup();
 	public static GlobalSetup setup = new GlobalSetup();
 	public static ScenesLogic scenesLogic = new ScenesLogic();
+
+	/// <summary>
+	/// The level editor, once it is awake.
+	/// </summary>
+	public static EditorGui editorGui;
 }
