@@ -48,11 +48,6 @@ namespace UnityEngine
             get { return children.Count; }
         }
 
-        public Transform GetChild(int index)
-        {
-            return children[index];
-        }
-
         public void SetParent(Transform newParent, bool worldPositionStays = true)
         {
             Vector3 worldPosition = position;
