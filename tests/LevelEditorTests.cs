@@ -10,11 +10,7 @@ public class LevelEditorTests : EngineTest
 
     public LevelEditorTests()
     {
-        var go = new GameObject("Editor");
-        go.SetActive(false);
-        editor = go.AddComponent<EditorGuiPet>();
-        editor.prefabs = GameScene.Art();
-        go.SetActive(true);
+        editor = Made<EditorGuiPet>(e => e.prefabs = GameScene.Art());
         Engine.Frame();
     }
 

@@ -1,32 +1,8 @@
 // Stand-in for the NGUI toolkit's input widgets: the toggle, the text input, the popup list, the
-// listener that hands on scrolls, the 2D sprite and the position tween. Nothing is drawn: a new
-// value on a toggle, input or list fires its onChange with current set to it while it runs.
+// listener that hands on scrolls, the 2D sprite and the position tween. Nothing is drawn: the
+// toggle, input and list are value widgets (Widgets.cs).
 using System.Collections.Generic;
 using UnityEngine;
-
-public abstract class UIValueWidget<T, V> : MonoBehaviour where T : UIValueWidget<T, V>
-{
-    public static T current;
-    public List<EventDelegate> onChange = new List<EventDelegate>();
-    private V stored;
-
-    public V value
-    {
-        get { return stored; }
-        set
-        {
-            if (EqualityComparer<V>.Default.Equals(stored, value))
-            {
-                return;
-            }
-            stored = value;
-            T previous = current;
-            current = (T)this;
-            EventDelegate.Execute(onChange);
-            current = previous;
-        }
-    }
-}
 
 public class UIToggle : UIValueWidget<UIToggle, bool>
 {

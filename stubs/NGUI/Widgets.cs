@@ -190,35 +190,51 @@ public static class NGUITools
 }
 
 /// <summary>
-/// A bar or slider from 0 to 1; with numberOfSteps above 1 it snaps to that many even steps. A new
-/// value fires onChange, with current set to the bar while it runs.
+/// A widget with a value: a new value fires onChange, with current set to the widget while it runs.
 /// </summary>
-public class UIProgressBar : UIWidget
+public abstract class UIValueWidget<T, V> : MonoBehaviour where T : UIValueWidget<T, V>
 {
-    public static UIProgressBar current;
-    public int numberOfSteps;
+    public static T current;
     public List<EventDelegate> onChange = new List<EventDelegate>();
-    private float currentValue;
+    private V stored;
 
-    public float value
+    /// <summary>
+    /// The value as the widget keeps it; by default as given.
+    /// </summary>
+    protected virtual V Fix(V value)
     {
-        get { return currentValue; }
+        return value;
+    }
+
+    public V value
+    {
+        get { return stored; }
         set
         {
-            float v = Mathf.Clamp01(value);
-            if (numberOfSteps > 1)
-            {
-                v = Mathf.RoundToInt(v * (numberOfSteps - 1)) / (float)(numberOfSteps - 1);
-            }
-            if (v == currentValue)
+            value = Fix(value);
+            if (EqualityComparer<V>.Default.Equals(stored, value))
             {
                 return;
             }
-            currentValue = v;
-            UIProgressBar previous = current;
-            current = this;
+            stored = value;
+            T previous = current;
+            current = (T)this;
             EventDelegate.Execute(onChange);
             current = previous;
         }
+    }
+}
+
+/// <summary>
+/// A bar or slider from 0 to 1; with numberOfSteps above 1 it snaps to that many even steps.
+/// </summary>
+public class UIProgressBar : UIValueWidget<UIProgressBar, float>
+{
+    public int numberOfSteps;
+
+    protected override float Fix(float value)
+    {
+        float v = Mathf.Clamp01(value);
+        return numberOfSteps > 1 ? Mathf.RoundToInt(v * (numberOfSteps - 1)) / (float)(numberOfSteps - 1) : v;
     }
 }
