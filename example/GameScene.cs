@@ -44,7 +44,11 @@ public static class GameScene
         The.gameKind = gameKind;
         The.nextLevel = level;
         new GameObject("Camera").AddComponent<Camera>();
-        new GameObject("Sound").AddComponent<SoundFxManager>();
+        SoundFxManager sound = new GameObject("Sound").AddComponent<SoundFxManager>();
+        for (int step = 0; step < 7; step++)
+        {
+            sound.LineBurn.Add(new AudioClip { name = "LineBurn" + step });
+        }
         Art();
         return Play();
     }

@@ -21,12 +21,12 @@ public class Balloon : BaseColorCandy {
     }
 
     /// <summary>
-    /// Pops every visible balloon of the colour; returns how many.
+    /// Activates every visible piece of the colour, its balloons among them; returns how many.
     /// </summary>
     public static int ActivateCandiesWithColor(ColorKind color) {
         var count = 0;
         foreach (var candy in The.gameLogic.GetVisibleCandies()) {
-            if (candy is Balloon && candy.GetColor() == color) {
+            if (candy.GetColor() == color) {
                 candy.Activate();
                 count++;
             }

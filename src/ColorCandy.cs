@@ -14,7 +14,7 @@ public class ColorCandy : BaseColorCandy {
 
     protected override IEnumerator ActivateCoroutine(bool scores, BurnKind burnKind, int pathLength, int index, int x2count) {
         if (scores) {
-            AddScore(burnKind, pathLength, index, x2count);
+            The.gameLogic.AddScore(ScoresSetup.GetScore(GetKind(), burnKind, pathLength, index, x2count), gameObject, GetColor());
         }
         // Only a burn by the player's chain reaches the neighbours.
         Kill(burnKind == BurnKind.Direct);

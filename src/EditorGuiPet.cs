@@ -133,11 +133,13 @@ public class EditorGuiPet : EditorGui
 				tutorialStep.rows.Add(row);
 			}
 			this.level2.tutorial.Add(tutorialStep);
+			this.save.Invoke();
 		}
 		if (GUILayout.Button("-"))
 		{
 			if (this.level2.tutorial.Count > 0)
 				this.level2.tutorial.RemoveAt(this.level2.tutorial.Count - 1);
+			this.save.Invoke();
 		}
 		// The labels are rebuilt only when the step count changes and are numbered from 1. For
 		// example, three steps give "1", "2", "3".

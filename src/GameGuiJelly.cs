@@ -19,6 +19,18 @@ public class GameGuiJelly : GuiBase
         instance = this;
     }
 
+    /// <summary>
+    /// The time left counts down while a time level is played.
+    /// </summary>
+    void Update()
+    {
+        GameLogic logic = The.gameLogic;
+        if (logic != null && logic.gameStarted && The.level.IsTimeLimit)
+        {
+            timePanel.Show(Mathf.CeilToInt(logic.TimeLimit - logic.passedTime));
+        }
+    }
+
     public void SetWinCondition(WinCondition winCondition)
     {
         targetLabel.text = The.level.GetShortTargetText();

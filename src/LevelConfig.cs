@@ -92,8 +92,20 @@ public class LevelConfig : LevelConfigAbstract
 
     public override string GetFullTargetText()
     {
-        string limit = IsMoveLimit ? string.Format(Localization.Get("LimitMoves"), MoveLimit) : string.Format(Localization.Get("LimitTime"), TimeLimit);
+        string limit = IsMoveLimit ? string.Format(Localization.Get("LimitMoves"), GetMoveLimit()) : string.Format(Localization.Get("LimitTime"), GetTimeLimit());
         return GetShortTargetText() + " " + limit;
+    }
+
+    /// <summary>
+    /// Rows shorter than the column count get default cells at their end.
+    /// </summary>
+    public override void BeforeSave()
+    {
+        base.BeforeSave();
+        foreach (Row row in rows)
+        {
+            row.cells.AddRange(new Row(row.index, numberOfColumns - row.cells.Count).cells);
+        }
     }
 
     public override string Serialize()

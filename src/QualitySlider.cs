@@ -126,12 +126,9 @@ public class QualitySlider : MonoBehaviour
     private void ApplyQualityLevel()
     {
         int previousQualityLevel = QualityDetection.GetLevel();
-        // After SetQuality, selectedQualityLevel is reset to the previous level so a repeated call
-        // can still tell them apart.
         if (previousQualityLevel != selectedQualityLevel)
         {
             QualityDetection.SetQuality(selectedQualityLevel, false, true);
-            selectedQualityLevel = previousQualityLevel;
         }
     }
 }

@@ -75,6 +75,23 @@ public class BoardTests : GameTest
     }
 
     [Fact]
+    public void AGroupBurntWithinASecondOfTheLastMoveScoresWithTheMultiplier()
+    {
+        Play(Level(WinCondition.Scores, 20, 100000,
+            "rrgb",
+            "bgbg",
+            "gbrr"));
+        // The music's source goes, so the one found below plays the sounds.
+        Object.FindObjectOfType<AudioSource>().gameObject.SetActive(false);
+        GameScene.Tap(Piece(0, 0));
+        Frames(30);
+        Assert.Equal(40, logic.score);
+        Tap(2, 2);
+        Assert.Equal(40 + 2 * 40, logic.score);
+        Assert.Contains(Object.FindObjectOfType<AudioSource>().played, clip => clip.name == "LineBurn1");
+    }
+
+    [Fact]
     public void AWonCampaignLevelFiresItsUnusedMovesAndIsRecordedWithItsStars()
     {
         Play(Level(WinCondition.Scores, 3, 20, "rrg", "gbb"), GameKind.Campaign);
@@ -141,6 +158,7 @@ public class BoardTests : GameTest
         level = Level(WinCondition.Scores, 0, 100000, "rrg", "gbb");
         level.TimeLimit = 2;
         Play(level);
+        Assert.Equal("1", GameGuiJelly.instance.timePanel.label.text);
         Frames(240);
         GameScene.Press(Object.FindObjectOfType<PreLoseSpellPopup>().closeButton);
         Assert.Equal("Out of time", Object.FindObjectOfType<LiveLostPopup>().reasonLabel.text);

@@ -66,9 +66,11 @@ public class BoosterTests : GameTest
 
         CandyObject red = Piece(1, 0);
         CandyObject blue = Piece(2, 0);
+        CandyObject block = Piece(3, 1);
         Press(SpellKind.AirBalloon);
         Tap(3, 1);
         Assert.True(red == null);
+        Assert.True(block == null);
         Assert.False(blue == null);
         Assert.Equal(0, GlobalLogic.GetBoosterCount(SpellKind.AirBalloon));
     }

@@ -105,6 +105,16 @@ public class LevelEditorTests : EngineTest
         Press("EditorNumberOfColumns -");
         Assert.Equal(8, Level.numberOfColumns);
         Assert.Contains("\"numberOfColumns\":8", Saved);
+        Press("Row+");
+        Press("EditorNumberOfColumns +");
+        Assert.Equal(JsonUtility.ToJson(Level), Saved);
+        Press("Palette");
+        Press("Bomb");
+        // Half-size cells leave the ninth column beside the palette.
+        editor.cellScale = 0.5f;
+        Press(8 * 35 + 17, 30 + 8 * 35 + 17);
+        Assert.Equal(ItemKind.Bomb, Level.GetCell(8, 8).startItem);
+        Press("Options");
         editor.OnLevelChanged(editor.CreateNewLevel(2, 1));
         Press("EditorNumberOfColumns -");
         Assert.Equal(1, Level.numberOfColumns);
@@ -138,11 +148,14 @@ public class LevelEditorTests : EngineTest
         Press("Row-");
         Press("+");
         Press("+");
+        string step = JsonUtility.ToJson(Level.tutorial[0]);
+        Assert.Contains("\"tutorial\":[" + step + "," + step + "]", Saved);
         Press("2");
         Press(35, 65);
         Assert.True(Level.tutorial[1].rows[0].cells[0].isVisible);
         Assert.Contains("\"isVisible\":true", Saved);
         Press("-");
+        Assert.DoesNotContain("\"isVisible\":true", Saved);
         // The selected step is gone: no toggles until one is selected.
         Press(35, 65);
         Assert.Single(Level.tutorial);

@@ -49,6 +49,7 @@ public class LevelRulesTests : EngineTest
         GlobalLogic.UpdateTimesFailed();
         GlobalLogic.UpdateTimesFailed();
         Assert.Equal(24, level.GetMoveLimit());
+        Assert.EndsWith("in 24 moves", level.GetFullTargetText());
         for (int i = 0; i < 5; i++)
         {
             GlobalLogic.UpdateTimesFailed();

@@ -44,6 +44,9 @@ public class SettingsTests : EngineTest
         Assert.Equal(Quality.Good, QualityDetection.GetQualityLevel());
         quality.gameObject.SetActive(false);
         Assert.Equal(Quality.Fantastic, QualityDetection.GetQualityLevel());
+        quality.gameObject.SetActive(true);
+        quality.gameObject.SetActive(false);
+        Assert.Equal(Quality.Fantastic, QualityDetection.GetQualityLevel());
     }
 
     [Fact]
