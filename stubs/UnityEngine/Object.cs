@@ -85,9 +85,6 @@ namespace UnityEngine
             GameObject copy = CloneTree(source, null, map);
             CopyFields(map);
             copy.name = source.name + "(Clone)";
-            copy.transform.localPosition = source.transform.localPosition;
-            copy.transform.localRotation = source.transform.localRotation;
-            copy.transform.localScale = source.transform.localScale;
             if (copy.activeInHierarchy)
             {
                 Engine.OnActivated(copy, true);
