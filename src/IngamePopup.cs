@@ -27,10 +27,7 @@ public class IngamePopup : MonoBehaviour
         T prefab = PrefabLibrary.GetPopup<T>();
         T popup = prefab != null ? Instantiate(prefab) : new GameObject(typeof(T).Name).AddComponent<T>();
         popup.onClose = onClose;
-        if (popup.closeButton != null)
-        {
-            EventDelegate.Set(popup.closeButton.onClick, popup.Close);
-        }
+        SetOnClick(popup.closeButton, popup.Close);
         shown.Add(popup);
         return popup;
     }
@@ -42,6 +39,17 @@ public class IngamePopup : MonoBehaviour
         if (onClose != null)
         {
             onClose();
+        }
+    }
+
+    /// <summary>
+    /// A press on the button, where the popup has it, runs the action.
+    /// </summary>
+    protected static void SetOnClick(UIButton button, EventDelegate.Callback action)
+    {
+        if (button != null)
+        {
+            EventDelegate.Set(button.onClick, action);
         }
     }
 

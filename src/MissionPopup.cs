@@ -12,9 +12,6 @@ public class MissionPopup : IngamePopup
     {
         MissionPopup popup = Open<MissionPopup>(onPlay);
         SetText(popup.targetLabel, level.GetFullTargetText());
-        if (popup.playButton != null)
-        {
-            EventDelegate.Set(popup.playButton.onClick, popup.Close);
-        }
+        SetOnClick(popup.playButton, popup.Close);
     }
 }

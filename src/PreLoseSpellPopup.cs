@@ -19,10 +19,7 @@ public class PreLoseSpellPopup : IngamePopup
         popup.spell = spell;
         popup.free = free;
         SetText(popup.reasonLabel, The.level.GetLostTargetText(lostCondition));
-        if (popup.takeButton != null)
-        {
-            EventDelegate.Set(popup.takeButton.onClick, popup.Take);
-        }
+        SetOnClick(popup.takeButton, popup.Take);
     }
 
     public void Take()

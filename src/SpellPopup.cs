@@ -12,10 +12,7 @@ public class SpellPopup : IngamePopup
     {
         SpellPopup popup = Open<SpellPopup>(onFinish);
         popup.spell = spell;
-        if (popup.useButton != null)
-        {
-            EventDelegate.Set(popup.useButton.onClick, popup.Use);
-        }
+        SetOnClick(popup.useButton, popup.Use);
     }
 
     public void Use()
