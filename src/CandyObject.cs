@@ -130,7 +130,7 @@ public abstract class CandyObject : MonoBehaviour {
         initialScale = transform.localScale;
 
         if (sprites != null && sprites.Count > 0 && render != null) {
-            render.sprite = sprites[Random.Range(0, sprites.Count - 1)];
+            render.sprite = sprites[Random.Range(0, sprites.Count)];
         }
 
         gameObject.AddComponent<CandyObjectTouch>();

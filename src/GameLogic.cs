@@ -785,7 +785,7 @@ public class GameLogic : GameLogicAbstract
         if (win)
             Win();
 
-        return false;
+        return win;
     }
 
     private bool IsWinningState()
@@ -1032,8 +1032,8 @@ public class GameLogic : GameLogicAbstract
             }
 
             // While a refill booster is owned, the player can still use it, so no decision is
-            // made.
-            if (GlobalLogic.GetBoosterCount(ScoresSetup.RefillSpell) > 0)
+            // made. The bot is not waited for: it plays only while input is not blocked.
+            if (GlobalLogic.GetBoosterCount(ScoresSetup.RefillSpell) > 0 && !GlobalSetup.bot)
             {
                 yield return null;
                 continue;
@@ -1494,19 +1494,20 @@ public class GameLogic : GameLogicAbstract
         // Several AddScore calls in one frame share one multiplier, because a repeat call in the
         // same frame first undoes the previous increment. Example with ScoreMult 1: two calls in
         // frame 10 both score x1 and leave ScoreMult at 2, then one call in frame 11 scores x2 and
-        // leaves 3. The burn sound plays once per frame, pitched by ScoreMult - 1.
+        // leaves 3. The burn sound plays once per frame, pitched by the multiplier used - 1.
         if (lastScoreMultIncreaseFrame == Time.frameCount)
             ScoreMult--;
         else
-            SoundFxManager.instance.PlayLineBurn(ScoreMult - 1);
+            SoundFxManager.instance.PlayLineBurn(Mathf.Min(ScoreMult, 7) - 1);
 
-        AddScoreNoMult(scores * ScoreMult, context, colorKind);
+        AddScoreNoMult(scores * Mathf.Min(ScoreMult, 7), context, colorKind);
         lastScoreMultIncreaseFrame = Time.frameCount;
 
-        // The multiplier is capped at 7. It goes back to 1 one second after AfterMove through
+        // The multiplier used is capped at 7; ScoreMult goes up to 8, so that a same-frame undo
+        // comes back to 7. It goes back to 1 one second after AfterMove through
         // ScheduleResetScoreMove, and MakeMove cancels that pending reset.
         ScoreMult++;
-        if (ScoreMult > 7) ScoreMult = 7;
+        if (ScoreMult > 8) ScoreMult = 8;
     }
 
     public void OnDestroyCandy(CandyObject candy)

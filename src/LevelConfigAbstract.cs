@@ -62,10 +62,9 @@ public abstract class LevelConfigAbstract : MonoBehaviour
 		// At least 1, so a target of zero or below cannot count as met before play.
 		TargetScore = Mathf.Max(1, TargetScore);
 
-		// The results are discarded, so these calls leave the strings unchanged.
-		Utils.LimitLength(author, AuthorMaxLength);
-		Utils.LimitLength(authorEmail, AuthorEmailMaxLength);
-		Utils.LimitLength(description, DescriptionMaxLength);
+		author = Utils.LimitLength(author, AuthorMaxLength);
+		authorEmail = Utils.LimitLength(authorEmail, AuthorEmailMaxLength);
+		description = Utils.LimitLength(description, DescriptionMaxLength);
 
 		if (WinCondition == WinCondition.Unknown)
 		{

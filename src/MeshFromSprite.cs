@@ -95,7 +95,11 @@ public class MeshFromSprite : MonoBehaviour
 		List<int> tris = new List<int> ();
 		SimpleFill (verts, uvs, cols, tris);
 		MeshFilter mf = GetMeshFilter ();
+		Mesh previous = GetSharedMesh ();
 		mf.mesh = new Mesh ();
+		// The mesh made on the last call is released; a mesh that this script did not make stays.
+		if (previous != null && previous.name == "GeneratedMesh")
+			DestroyImmediate (previous);
 		Mesh m = GetSharedMesh ();
 		m.name = "GeneratedMesh";
 		m.vertices = verts.ToArray ();

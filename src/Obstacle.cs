@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Linq;
 using UnityEngine;
 
 public class Obstacle : CandyObject {
@@ -26,7 +27,7 @@ public class Obstacle : CandyObject {
     protected override void KillEffect() {
         // Each shard gets x speed -2.5..2.5, y speed 1..2 and a random spin, and is removed after
         // 2 s. Every child needs a Rigidbody.
-        foreach (Transform t in transform) {
+        foreach (Transform t in transform.Cast<Transform>().ToList()) {
             if (t) {
                 t.gameObject.SetActive(true);
                 // Detaching keeps the shards from shrinking with the base scale tween.

@@ -76,12 +76,11 @@ public class RaceSelector : MonoBehaviour
     }
 
     /// <summary>
-    /// Treats the enum value as the list index, which holds only while allowedRaces is None
-    /// followed by enum values in order.
+    /// Steps to the next race in allowedRaces, by its place in the list.
     /// </summary>
     void NextRace()
     {
-        int id = (int)currentRace;
+        int id = allowedRaces.IndexOf(currentRace);
         int nextId = id + 1;
 
         // Wraps to index 0 after the last allowed race.
@@ -90,12 +89,12 @@ public class RaceSelector : MonoBehaviour
             nextId = 0;
         }
 
-        SetRace((Race)nextId);
+        SetRace(allowedRaces[nextId]);
     }
 
     void PrevRace()
     {
-        int id = (int)currentRace;
+        int id = allowedRaces.IndexOf(currentRace);
         int nextId = id - 1;
 
         // Wraps to the last allowed race before index 0.
@@ -104,7 +103,7 @@ public class RaceSelector : MonoBehaviour
             nextId = allowedRaces.Count - 1;
         }
 
-        SetRace((Race)nextId);
+        SetRace(allowedRaces[nextId]);
     }
 
     void SetTextureForRace(Race race)
@@ -124,9 +123,9 @@ public class RaceSelector : MonoBehaviour
         SetTextureForRace(race);
 
         currentRace = race;
-        // Saves the clamped index, so an out-of-range enum value is stored as the nearest valid
-        // index.
-        PrefsData.SetValue(Mathf.Clamp((int)race, 0, allowedRaces.Count - 1));
+        // Saves the race's index in allowedRaces, read back by SetAllowedRaces and
+        // Races.GetRaceFromPrefs; a race not in the list is stored as index 0.
+        PrefsData.SetValue(Mathf.Clamp(allowedRaces.IndexOf(race), 0, allowedRaces.Count - 1));
 
         string raceKey = Races.RaceKey(currentRace);
         // Assigning only on change keeps the dropdown's onChange from calling back into SetRace.

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Boomlagoon.JSON;
 #if INTEGRATE_PARSE_LIBRARY
 using Parse;
@@ -53,6 +54,7 @@ public class ServerSynchronizedWealth : RequestDecoder<ServerSynchronizedWealth>
 							catch (Exception e)
 							{
 									Debug.LogError("Enum parse error " + e);
+									continue;
 							}
 							PintHelper.PushMemberName(key.ToString());
 							pint value = pint.Parse(resourceItem.Value);
@@ -80,6 +82,7 @@ public class ServerSynchronizedWealth : RequestDecoder<ServerSynchronizedWealth>
 							catch (Exception enchantError)
 							{
 									Debug.LogError("Enum parse error " + enchantError);
+									continue;
 							}
 							PintHelper.PushMemberName(enchantKey.ToString());
 							WealthEnchant enchantValue = WealthEnchant.DeserializeJson(enchantItem.Value.Obj);
@@ -93,7 +96,7 @@ public class ServerSynchronizedWealth : RequestDecoder<ServerSynchronizedWealth>
 			{
 					try
 					{
-							obj.lastHeartIncrease = DateTime.Parse(source.GetString("lastHeartIncrease"));
+							obj.lastHeartIncrease = DateTime.Parse(source.GetString("lastHeartIncrease"), CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
 					}
 					catch (FormatException)
 					{
@@ -106,7 +109,7 @@ public class ServerSynchronizedWealth : RequestDecoder<ServerSynchronizedWealth>
 			{
 					try
 					{
-							obj.LastHeartIncrease = DateTime.Parse(source.GetString("LastHeartIncrease"));
+							obj.LastHeartIncrease = DateTime.Parse(source.GetString("LastHeartIncrease"), CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
 					}
 					catch (FormatException)
 					{
@@ -163,13 +166,13 @@ public class ServerSynchronizedWealth : RequestDecoder<ServerSynchronizedWealth>
 			PintHelper.PushMemberName("lastHeartIncrease");
 			if (lastHeartIncrease != default(DateTime))
 			{
-					source.Add("lastHeartIncrease", (JSONValue)(lastHeartIncrease.ToString()));
+					source.Add("lastHeartIncrease", (JSONValue)(lastHeartIncrease.ToString("o", CultureInfo.InvariantCulture)));
 			}
 			PintHelper.PopMemberName();
 			PintHelper.PushMemberName("LastHeartIncrease");
 			if (LastHeartIncrease != default(DateTime))
 			{
-					source.Add("LastHeartIncrease", (JSONValue)(LastHeartIncrease.ToString()));
+					source.Add("LastHeartIncrease", (JSONValue)(LastHeartIncrease.ToString("o", CultureInfo.InvariantCulture)));
 			}
 			PintHelper.PopMemberName();
 			return source;

@@ -16,9 +16,19 @@ public class BoardTests : GameTest
         Assert.Null(Object.FindObjectOfType<Key>());
 
         CandyObject obstacle = Piece(0, 0);
+        var shards = new GameObject[3];
+        for (int i = 0; i < shards.Length; i++)
+        {
+            shards[i] = new GameObject("Shard");
+            shards[i].AddComponent<Rigidbody>();
+            shards[i].transform.parent = obstacle.transform;
+        }
         CandyObject caged = Piece(1, 1);
         Assert.True(caged.cage);
-        Tap(2, 0);
+        GameScene.Tap(Piece(2, 0));
+        Frames(30);
+        Assert.All(shards, shard => Assert.Null(shard.transform.parent));
+        Frames(60);
         Assert.True(obstacle == null);
         Assert.False(caged == null);
         Assert.False(caged.cage);
@@ -162,5 +172,16 @@ public class BoardTests : GameTest
         Frames(240);
         GameScene.Press(Object.FindObjectOfType<PreLoseSpellPopup>().closeButton);
         Assert.Equal("Out of time", Object.FindObjectOfType<LiveLostPopup>().reasonLabel.text);
+    }
+
+    [Fact]
+    public void BombsSetOffWhenTheMovesRunOutCanStillWinTheLevel()
+    {
+        Play(Level(WinCondition.Scores, 1, 41, "rrgb", "gbgR"));
+        Tap(0, 0);
+        Frames(120);
+        Assert.True(logic.score > 40);
+        Assert.NotNull(Object.FindObjectOfType<WinLevelPopup>());
+        Assert.Null(Object.FindObjectOfType<PreLoseSpellPopup>());
     }
 }

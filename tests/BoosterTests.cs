@@ -123,8 +123,8 @@ public class BoosterTests : GameTest
     [Fact]
     public void DestroyedPiecesEarnTheRefillBoosterWhichTheBotSpends()
     {
-        Play(Level(WinCondition.Scores, 20, 100000,
-            "gggrrr", "rrrrrr", "rrrrrr", "rrrrrr", "rrrrrr", "rrrbgb"));
+        string[] board = { "gggrrr", "rrrrrr", "rrrrrr", "rrrrrr", "rrrrrr", "rrrbgb" };
+        Play(Level(WinCondition.Scores, 20, 100000, board));
         Tap(0, 0);
         Assert.Equal(3f / ScoresSetup.StarPerRefillSpell, GameScene.Boosters[ScoresSetup.RefillSpell].progress.value, 2);
 
@@ -136,6 +136,16 @@ public class BoosterTests : GameTest
         {
             Frames(30);
             Assert.Equal(0, GlobalLogic.GetBoosterCount(ScoresSetup.RefillSpell));
+
+            // Earned on the last move, it does not keep the bot's level from ending.
+            Engine.Reset();
+            GlobalSetup.bot = false;
+            Play(Level(WinCondition.Scores, 2, 100000, board));
+            Tap(0, 0);
+            Tap(3, 0);
+            GlobalSetup.bot = true;
+            Frames(120);
+            Assert.NotNull(Object.FindObjectOfType<PreLoseSpellPopup>());
         }
         finally
         {

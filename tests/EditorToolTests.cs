@@ -90,6 +90,9 @@ public class EditorToolTests : EngineTest
         Assert.Equal(1f, CoveredArea(mesh), 3);
         Assert.Equal(new Vector2(0, 0), mesh.uv[0]);
         Assert.Equal(new Vector2(1, 1), mesh.uv[2]);
+
+        Engine.Frame();
+        Assert.True(mesh == null);
     }
 
     [Fact]

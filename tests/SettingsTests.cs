@@ -92,7 +92,7 @@ public class SettingsTests : EngineTest
         PrefabConfig config = new GameObject("Config").AddComponent<PrefabConfig>();
         config.SmallVersusImages = new List<MonsterTextureAlternative> { new MonsterTextureAlternative { monster = MonsterKind.Cat, texture = catImage } };
         PrefabLibrary.Add(new List<PrefabConfig> { config });
-        RaceSelector selector = Made<RaceSelector>(r =>
+        Func<RaceSelector> made = () => Made<RaceSelector>(r =>
         {
             r.list = r.gameObject.AddComponent<UIPopupList>();
             r.prevButton = new GameObject("Prev").AddComponent<UIButton>();
@@ -102,6 +102,7 @@ public class SettingsTests : EngineTest
             r.raceName = r.gameObject.AddComponent<UILabel>();
             r.raceIcons = new List<RaceIcon> { new RaceIcon { race = Race.Cats, icon = catIcon } };
         });
+        RaceSelector selector = made();
         selector.SetPrefsKey("race");
         Assert.Equal(Race.None, selector.GetRace());
 
@@ -116,5 +117,22 @@ public class SettingsTests : EngineTest
         selector.list.value = "RaceDogs";
         Assert.Equal(Race.Dogs, Races.GetRaceFromPrefs("race"));
         Assert.Null(selector.unitTexture.sprite2D);
+
+        The.setup.AllowedRaces = new List<Race> { Race.Birds, Race.Cats };
+        try
+        {
+            selector = made();
+            selector.SetPrefsKey("few");
+            UICamera.Notify(selector.nextButton.gameObject, "OnClick", null);
+            Assert.Equal(Race.Birds, selector.GetRace());
+            UICamera.Notify(selector.prevButton.gameObject, "OnScroll", 1f);
+            UICamera.Notify(selector.prevButton.gameObject, "OnClick", null);
+            Assert.Equal(Race.Cats, selector.GetRace());
+            Assert.Equal(Race.Cats, Races.GetRaceFromPrefs("few"));
+        }
+        finally
+        {
+            The.setup.AllowedRaces = new GlobalSetup().AllowedRaces;
+        }
     }
 }

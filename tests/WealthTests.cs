@@ -18,6 +18,10 @@ public class WealthTests : EngineTest
         Assert.True(back.HasEnchant(WealthType.UNLIMITED_LIVES));
         Assert.False(back.HasEnchant(WealthType.RUBIES));
         Assert.Equal(new DateTime(2026, 3, 4, 5, 6, 7), back.LastHeartIncrease);
+
+        back = ServerSynchronizedWealth.Deserialize(wealth.Serialize().Replace("\"LIVES\"", "\"GEMS\"").Replace("\"UNLIMITED_LIVES\"", "\"GEMS\""));
+        Assert.Equal(42, back.Get(WealthType.RUBIES));
+        Assert.False(back.HasEnchant(WealthType.RUBIES));
     }
 
     [Fact]

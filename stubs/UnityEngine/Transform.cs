@@ -112,11 +112,15 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Walks a copy of the children, so a child may be moved or destroyed while they are walked.
+        /// Walks the children by their index, as the engine does, so a child moved away while they
+        /// are walked makes the next one be skipped.
         /// </summary>
         public IEnumerator GetEnumerator()
         {
-            return children.ToArray().GetEnumerator();
+            for (int i = 0; i < children.Count; i++)
+            {
+                yield return children[i];
+            }
         }
     }
 }
